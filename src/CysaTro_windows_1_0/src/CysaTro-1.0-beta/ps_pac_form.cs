@@ -31,6 +31,7 @@ namespace CysaTro
         private int wsalive = 0;
         private int nereden = 0;
         List<string> termlist = new List<string>();
+        static TelemetryClient Telemetry = new TelemetryClient(TelemetryConfiguration.CreateDefault());
         
         public static StringContent AsJson(object o) => new StringContent(JsonConvert.SerializeObject(o), System.Text.Encoding.UTF8, "application/json");
         public string Response { get; set; }
