@@ -73,6 +73,7 @@ namespace CysaTro
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "liste";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Refund";
             this.ResumeLayout(false);
             this.PerformLayout();

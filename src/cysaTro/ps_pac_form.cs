@@ -132,6 +132,8 @@ namespace CysaTro
                                             int x = 5;
                                             int buttonwidth = 5;
                                             int availablecount = 0;
+                                            termlist.Clear();
+                                            this.Invoke((MethodInvoker)(() => this.Controls.OfType<Button>().Where(b => b.Tag != null).ToList().ForEach(b => b.Dispose())));
                                             if (data.result.Count < 1)
                                             {
                                                 var message = "666*Incorrect URL or API / Internet Connection Problem";
@@ -188,6 +190,7 @@ namespace CysaTro
                                         else
                                         {
                                             int availablecount = 0;
+                                            int bosterminal = 0;
                                             for (int i = 0; i < data.result.Count; i++)
                                             {
                                                 dynamic result = data.result[i];
@@ -195,6 +198,7 @@ namespace CysaTro
                                                 if (status == "AVAILABLE")
                                                 {
                                                     availablecount++;
+                                                    bosterminal = i;
                                                 }
                                             }
 
@@ -202,7 +206,7 @@ namespace CysaTro
                                             {
                                                 foreach (var item in this.Controls.OfType<Button>())
                                                 {
-                                                    if (item.Name == "but0")
+                                                    if (item.Name == "but" + bosterminal)
                                                     {
                                                         item.Invoke((MethodInvoker)(() =>
                                                         {

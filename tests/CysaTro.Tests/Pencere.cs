@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using PacStub;
+using Xunit;
+using Xunit.Abstractions;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("CysaTro.Tests.Sira", "CysaTro.Tests")]
+
+namespace CysaTro.Tests
+{
+    // Runs the test classes by name, so that the start test runs before a form listens for the POS.
+    public class Sira : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections) => collections.OrderBy(c => c.DisplayName);
+    }
+
+    // ps_pac_form as Program.Main runs it: on its own STA thread under Application.Run, settings saved first.
+    public class Pencere
+    {
+        public ps_pac_form Form;
+
+        public Pencere(string adres = "localhost:1", string logcheck = "0", string eodfolder = "")
+        {
+            var ayarlar = Properties.Settings.Default;
+            ayarlar.sirket_adi = "Test Shop";
+            ayarlar.adres = adres;
+            ayarlar.token = Kapi.Token;
+            ayarlar.eodfolder = eodfolder;
+            ayarlar.logcheck = logcheck;
+            ayarlar.Save();
+            var hazir = new ManualResetEventSlim();
+            var thread = new Thread(() =>
+            {
+                Form = new ps_pac_form();
+                Form.Shown += (s, e) => hazir.Set();
+                Application.Run(Form);
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            Assert.True(hazir.Wait(30000), "the window did not open");
+        }
+
+        public T Ui<T>(Func<T> f) => (T)Form.Invoke(f);
+        public void Ui(Action a) => Form.Invoke(a);
+        public T Bul<T>(string ad) where T : Control => Ui(() => (T)Form.Controls.Find(ad, true)[0]);
+        // clicks without waiting, as a click may open a dialog that waits for the user
+        public void Tikla(string ad) => Form.BeginInvoke((Action)(() => ((Button)Form.Controls.Find(ad, true)[0]).PerformClick()));
+        public object Alan(string ad) => typeof(ps_pac_form).GetField(ad, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+        public List<Button> Terminaller() => Ui(() => Form.Controls.OfType<Button>().Where(b => b.Tag != null).ToList());
+
+        // the two calls that Load makes once the licence passes
+        public void Baglan() => Ui(() => Form.wssconnection());
+        public void Dinle() => Ui(() => typeof(ps_pac_form).GetMethod("ListenData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, null));
+
+        // the last open form of that type: sifre, liste, ayarlar, or Mono's MessageBoxForm
+        public static Form Acik(string tur)
+        {
+            Form acik = null;
+            Bekle(() => (acik = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.GetType().Name == tur && f.Visible)) != null);
+            return acik;
+        }
+
+        public static void Yaz(Form f, string ad, string metin) => f.Invoke((Action)(() => f.Controls.Find(ad, true)[0].Text = metin));
+        public static void Dugme(Form f, string metin) => f.BeginInvoke((Action)(() => f.Controls.OfType<Button>().First(b => b.Text == metin).PerformClick()));
+
+        public static void Bekle(Func<bool> kosul, int ms = 30000)
+        {
+            var son = DateTime.Now.AddMilliseconds(ms);
+            while (true)
+            {
+                try { if (kosul()) return; } catch (InvalidOperationException) { }
+                Assert.True(DateTime.Now < son, "timed out");
+                Thread.Sleep(50);
+            }
+        }
+
+        // SambaPOS: sends its payments to 127.0.0.1:11000 and reads the gateway's answer
+        public static string Pos(string odemeler)
+        {
+            using (var client = new TcpClient("127.0.0.1", 11000))
+            {
+                client.ReceiveTimeout = 60000;
+                var stream = client.GetStream();
+                var bytes = Encoding.ASCII.GetBytes("?" + odemeler + "|");
+                stream.Write(bytes, 0, bytes.Length);
+                return new StreamReader(stream, Encoding.ASCII).ReadToEnd();
+            }
+        }
+    }
+
+    // The one form that listens for the POS (ListenData binds its port once a process), joined to the PAC stand-in.
+    public static class Kapi
+    {
+        public const string Token = "test-token";
+        public static readonly int Port;
+        public static readonly Pac Pac;
+        public static readonly string Klasor = Path.Combine(Path.GetTempPath(), "cysatro-" + Guid.NewGuid().ToString("N"));
+        public static readonly Pencere Pencere;
+
+        static Kapi()
+        {
+            var bos = new TcpListener(IPAddress.Loopback, 0);
+            bos.Start();
+            Port = ((IPEndPoint)bos.LocalEndpoint).Port;
+            bos.Stop();
+            Directory.CreateDirectory(Klasor);
+            Pac = new Pac(Port, Token, new[] { "T1", "T2" });
+            Pac.Start();
+            Pencere = new Pencere("localhost:" + Port, "0", Path.Combine(Klasor, "eod"));
+            Pencere.Baglan();
+            Pencere.Dinle();
+        }
+
+        public static Terminal T(string tpi) => Pac.Find(tpi);
+
+        // the stand-in's terminals become these (TPI or TPI:STATUS), and button2 asks for them again
+        public static void Kesfet(params string[] terminaller)
+        {
+            Pac.Terminals.Clear();
+            foreach (var t in terminaller)
+                Pac.Terminals.Add(new Terminal { Tpi = t.Split(':')[0], Status = t.Contains(":") ? t.Split(':')[1] : "AVAILABLE" });
+            if ((int)Pencere.Alan("wsalive") == 0)
+                Pencere.Baglan();
+            var eski = Pencere.Terminaller();
+            Pencere.Tikla("button2");
+            Pencere.Bekle(() => { var yeni = Pencere.Terminaller(); return yeni.Count == terminaller.Length && !yeni.Intersect(eski).Any(); });
+        }
+    }
+}
