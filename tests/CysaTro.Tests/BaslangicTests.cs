@@ -25,18 +25,18 @@ namespace CysaTro.Tests
             Pencere.Yaz(sifre, "sifre_text", "99");
             Pencere.Dugme(sifre, "OK");
             Pencere.Dugme(Pencere.Acik("MessageBoxForm"), "OK");
-            Pencere.Bekle(() => (string)sifre.Invoke((System.Func<string>)(() => sifre.Controls.Find("sifre_text", true)[0].Text)) == "");
+            Pencere.Bekle(() => (string)Pencere.Calistir(sifre, (System.Func<string>)(() => sifre.Controls.Find("sifre_text", true)[0].Text)) == "");
             Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is ayarlar);
 
             Pencere.Yaz(sifre, "sifre_text", "1234");
             Pencere.Dugme(sifre, "OK");
             var ayarlar = Pencere.Acik("ayarlar");
-            Assert.True(sifre.IsDisposed || !sifre.Visible);
+            Pencere.Bekle(() => sifre.IsDisposed || !sifre.Visible);
             Pencere.Yaz(ayarlar, "sirket_adi_text", "Corner Shop");
             Pencere.Yaz(ayarlar, "adres_text", "localhost:7443");
             Pencere.Yaz(ayarlar, "token_text", "abc");
             Pencere.Yaz(ayarlar, "eodfolder_text", "/tmp/eod");
-            ayarlar.Invoke((System.Action)(() => ((CheckBox)ayarlar.Controls.Find("logcheck_box", true)[0]).Checked = true));
+            Pencere.Calistir(ayarlar, (System.Action)(() => ((CheckBox)ayarlar.Controls.Find("logcheck_box", true)[0]).Checked = true));
             Pencere.Dugme(ayarlar, "Save");
             Pencere.Bekle(() => ayarlar.IsDisposed);
 

@@ -50,8 +50,18 @@ namespace CysaTro.Tests
             Assert.True(hazir.Wait(30000), "the window did not open");
         }
 
-        public T Ui<T>(Func<T> f) => (T)Form.Invoke(f);
-        public void Ui(Action a) => Form.Invoke(a);
+        public T Ui<T>(Func<T> f) => (T)Calistir(Form, f);
+        public void Ui(Action a) => Calistir(Form, a);
+
+        // runs on the form's own thread, and fails instead of waiting for ever
+        public static object Calistir(Control c, Delegate d)
+        {
+            if (!c.InvokeRequired)
+                return d.DynamicInvoke();
+            var sonuc = c.BeginInvoke(d);
+            Assert.True(sonuc.AsyncWaitHandle.WaitOne(30000), "the window did not answer");
+            return c.EndInvoke(sonuc);
+        }
         public T Bul<T>(string ad) where T : Control => Ui(() => (T)Form.Controls.Find(ad, true)[0]);
         // clicks without waiting, as a click may open a dialog that waits for the user
         public void Tikla(string ad) => Form.BeginInvoke((Action)(() => ((Button)Form.Controls.Find(ad, true)[0]).PerformClick()));
@@ -70,7 +80,7 @@ namespace CysaTro.Tests
             return acik;
         }
 
-        public static void Yaz(Form f, string ad, string metin) => f.Invoke((Action)(() => f.Controls.Find(ad, true)[0].Text = metin));
+        public static void Yaz(Form f, string ad, string metin) => Calistir(f, (Action)(() => f.Controls.Find(ad, true)[0].Text = metin));
         public static void Dugme(Form f, string metin) => f.BeginInvoke((Action)(() => f.Controls.OfType<Button>().First(b => b.Text == metin).PerformClick()));
 
         public static void Bekle(Func<bool> kosul, int ms = 30000)
