@@ -24,7 +24,7 @@ namespace CysaTro.Tests
             var sifre = Pencere.Acik("sifre");
             Pencere.Yaz(sifre, "sifre_text", "99");
             Pencere.Dugme(sifre, "OK");
-            Pencere.Dugme(Pencere.Acik("MessageBoxForm"), "OK");
+            Pencere.Cevapla("OK");
             Pencere.Bekle(() => (string)Pencere.Calistir(sifre, (System.Func<string>)(() => sifre.Controls.Find("sifre_text", true)[0].Text)) == "");
             Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is ayarlar);
 
@@ -63,8 +63,7 @@ namespace CysaTro.Tests
         {
             var pencere = new Pencere();
             pencere.Form.BeginInvoke((System.Action)pencere.Form.Close);
-            Pencere.Dugme(Pencere.Acik("MessageBoxForm"), "No");
-            Pencere.Bekle(() => Application.OpenForms.Cast<Form>().All(f => f.GetType().Name != "MessageBoxForm" || !f.Visible));
+            Pencere.Cevapla("No");
             Assert.True(pencere.Ui(() => pencere.Form.Visible && !pencere.Form.IsDisposed));
         }
     }

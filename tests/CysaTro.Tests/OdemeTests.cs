@@ -43,7 +43,7 @@ namespace CysaTro.Tests
             var satislar = Yeni(tpi);
             var gorulen = new List<string>();
             var durum = P.Bul<Label>("durum");
-            P.Ui(() => durum.TextChanged += (s, e) => gorulen.Add(durum.Text));
+            P.Ui(() => { durum.Text = ""; durum.TextChanged += (s, e) => gorulen.Add(durum.Text); });
 
             Assert.Equal("999", Pencere.Pos(Kart));
             Assert.Equal(new[] { new KeyValuePair<string, int>("SALE", 1234) }, satislar);

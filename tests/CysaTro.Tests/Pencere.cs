@@ -23,10 +23,30 @@ namespace CysaTro.Tests
         public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections) => collections.OrderBy(c => c.DisplayName);
     }
 
-    // ps_pac_form as Program.Main runs it: on its own STA thread under Application.Run, settings saved first.
+    // ps_pac_form as Program.Main runs it: on an STA thread under Application.Run, settings saved first.
+    // Every form of the tests shares that one thread: Mono's Windows Forms loses messages across several.
     public class Pencere
     {
+        static readonly Control Kuyruk = UiThread();
         public ps_pac_form Form;
+
+        static Control UiThread()
+        {
+            Control kuyruk = null;
+            var hazir = new ManualResetEventSlim();
+            var thread = new Thread(() =>
+            {
+                kuyruk = new Control();
+                kuyruk.CreateControl();
+                hazir.Set();
+                Application.Run();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            hazir.Wait();
+            return kuyruk;
+        }
 
         public Pencere(string adres = "localhost:1", string logcheck = "0", string eodfolder = "")
         {
@@ -37,17 +57,12 @@ namespace CysaTro.Tests
             ayarlar.eodfolder = eodfolder;
             ayarlar.logcheck = logcheck;
             ayarlar.Save();
-            var hazir = new ManualResetEventSlim();
-            var thread = new Thread(() =>
+            Form = (ps_pac_form)Calistir(Kuyruk, (Func<ps_pac_form>)(() =>
             {
-                Form = new ps_pac_form();
-                Form.Shown += (s, e) => hazir.Set();
-                Application.Run(Form);
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
-            Assert.True(hazir.Wait(30000), "the window did not open");
+                var form = new ps_pac_form();
+                form.Show();
+                return form;
+            }));
         }
 
         public T Ui<T>(Func<T> f) => (T)Calistir(Form, f);
@@ -63,8 +78,13 @@ namespace CysaTro.Tests
             return c.EndInvoke(sonuc);
         }
         public T Bul<T>(string ad) where T : Control => Ui(() => (T)Form.Controls.Find(ad, true)[0]);
-        // clicks without waiting, as a click may open a dialog that waits for the user
-        public void Tikla(string ad) => Form.BeginInvoke((Action)(() => ((Button)Form.Controls.Find(ad, true)[0]).PerformClick()));
+        // clicks once the button is enabled (the gateway enables its buttons after it answers the POS),
+        // and without waiting, as a click may open a dialog that waits for the user
+        public void Tikla(string ad)
+        {
+            Bekle(() => Ui(() => Bul<Button>(ad).Enabled));
+            Form.BeginInvoke((Action)(() => Bul<Button>(ad).PerformClick()));
+        }
         public object Alan(string ad) => typeof(ps_pac_form).GetField(ad, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
         public List<Button> Terminaller() => Ui(() => Form.Controls.OfType<Button>().Where(b => b.Tag != null).ToList());
 
@@ -82,6 +102,14 @@ namespace CysaTro.Tests
 
         public static void Yaz(Form f, string ad, string metin) => Calistir(f, (Action)(() => f.Controls.Find(ad, true)[0].Text = metin));
         public static void Dugme(Form f, string metin) => f.BeginInvoke((Action)(() => f.Controls.OfType<Button>().First(b => b.Text == metin).PerformClick()));
+
+        // answers a MessageBox and waits until it is gone
+        public static void Cevapla(string dugme)
+        {
+            var kutu = Acik("MessageBoxForm");
+            Dugme(kutu, dugme);
+            Bekle(() => kutu.IsDisposed || !kutu.Visible);
+        }
 
         public static void Bekle(Func<bool> kosul, int ms = 30000)
         {

@@ -89,6 +89,7 @@ namespace CysaTro
                 string messageout1 = message1.ToString();
                 ws1.Send(messageout1);
                 c_payment_amount = "0";
+                iade = 0;
             }
         }
 
