@@ -20,6 +20,18 @@ namespace PacStub
         public bool Signature;
         // SALE or REFUND and the amount in pence, each successful one since the last end-of-day report
         public List<KeyValuePair<string, int>> Transactions = new List<KeyValuePair<string, int>>();
+
+        // TPI, TPI:STATUS or TPI:STATUS:SIGNATURE
+        public static Terminal Parse(string text)
+        {
+            var parts = text.Split(':');
+            return new Terminal
+            {
+                Tpi = parts[0],
+                Status = parts.Length > 1 ? parts[1] : "AVAILABLE",
+                Signature = parts.Length > 2 && parts[2] == "SIGNATURE"
+            };
+        }
     }
 
     public class Pac
@@ -29,16 +41,7 @@ namespace PacStub
 
         public Pac(int port, string token, IEnumerable<string> terminals)
         {
-            foreach (var t in terminals)
-            {
-                var parts = t.Split(':');
-                Terminals.Add(new Terminal
-                {
-                    Tpi = parts[0],
-                    Status = parts.Length > 1 ? parts[1] : "AVAILABLE",
-                    Signature = parts.Length > 2 && parts[2] == "SIGNATURE"
-                });
-            }
+            Terminals.AddRange(terminals.Select(Terminal.Parse));
             server = new WebSocketServer(IPAddress.Loopback, port, true) { ReuseAddress = true };
             string pfx = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "localhost.pfx");
             server.SslConfiguration.ServerCertificate = new X509Certificate2(pfx, "pacstub");

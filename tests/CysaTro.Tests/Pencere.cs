@@ -165,8 +165,7 @@ namespace CysaTro.Tests
         public static void Kesfet(params string[] terminaller)
         {
             Pac.Terminals.Clear();
-            foreach (var t in terminaller)
-                Pac.Terminals.Add(new Terminal { Tpi = t.Split(':')[0], Status = t.Contains(":") ? t.Split(':')[1] : "AVAILABLE" });
+            Pac.Terminals.AddRange(terminaller.Select(Terminal.Parse));
             if ((int)Pencere.Alan("wsalive") == 0)
                 Pencere.Baglan();
             var eski = Pencere.Terminaller();
