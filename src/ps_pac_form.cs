@@ -50,9 +50,8 @@ namespace CysaTro
                     int p;
                     if (liste.ShowDialog(this) == DialogResult.OK)
                     {
-                        if (liste.amount_text.Text != "")
+                        if (int.TryParse(liste.amount_text.Text, out p))
                         {
-                            p = Convert.ToInt32(liste.amount_text.Text);
 
                             dynamic req = new JObject();
                             dynamic refund = new JObject();
@@ -97,8 +96,8 @@ namespace CysaTro
                 DirectorySecurity dSecurity = dInfo.GetAccessControl();
 
                 dSecurity.AddAccessRule(new FileSystemAccessRule(
-                    new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null),
-                                           FileSystemRights.FullControl,
+                    WindowsIdentity.GetCurrent().User,
+                                           FileSystemRights.Modify,
                                            InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit,
                                            PropagationFlags.NoPropagateInherit,
                                            AccessControlType.Allow));

@@ -14,7 +14,7 @@ namespace CysaTro
 
         private void ok_button_Click(object sender, EventArgs e)
         {
-            if (sifre_text.Text == "1234")
+            if (sifre_text.Text == Properties.Settings.Default.sifre)
             {
                 if (Response == "settings")
                 {

@@ -38,9 +38,8 @@ namespace CysaTro
                     if (ls.ShowDialog(this) == DialogResult.OK)
                     {
 
-                        if (ls.amount_text.Text != "")
+                        if (int.TryParse(ls.amount_text.Text, out refund_amount))
                         {
-                            refund_amount = Convert.ToInt32(ls.amount_text.Text);
 
                             dynamic d_refund = new JObject();
                             d_refund.jsonrpc = "2.0";
@@ -104,7 +103,7 @@ namespace CysaTro
 
                 while (true)
                 {
-                    handler = listener.Accept();
+                    Socket istemci = listener.Accept();
 
                     string data = null;
 
@@ -118,7 +117,12 @@ namespace CysaTro
                         {
                             var bytes = new byte[1024];
 
-                            int bytesRec = handler.Receive(bytes);
+                            int bytesRec = istemci.Receive(bytes);
+                            if (bytesRec == 0)
+                            {
+                                istemci.Close();
+                                return;
+                            }
                             data += Encoding.ASCII.GetString(bytes, 0, bytesRec);
                             if (data.IndexOf("|") > -1)
                             {
@@ -176,9 +180,9 @@ namespace CysaTro
                                             string hata_post = "666*Incorrect URL or API / Internet Connection Problem";
                                             byte[] hata = Encoding.ASCII.GetBytes(hata_post);
 
-                                            handler.Send(hata);
-                                            handler.Shutdown(SocketShutdown.Both);
-                                            handler.Close();
+                                            istemci.Send(hata);
+                                            istemci.Shutdown(SocketShutdown.Both);
+                                            istemci.Close();
 
 
 
@@ -189,21 +193,22 @@ namespace CysaTro
                                         }
                                         else
                                         {
+                                            handler = istemci;
                                             butonlarpasif();
                                             terminalbulislemyap();
                                         }
-
+                                        return;
 
                                     }
-                                    else
+                                    else if (i == sp.Length - 1 && j == listt.Count - 1)
                                     {
                                         butonlaraktif();
                                         string hata_post = "999";
                                         byte[] hata = Encoding.ASCII.GetBytes(hata_post);
 
-                                        handler.Send(hata);
-                                        handler.Shutdown(SocketShutdown.Both);
-                                        handler.Close();
+                                        istemci.Send(hata);
+                                        istemci.Shutdown(SocketShutdown.Both);
+                                        istemci.Close();
                                     }
                                 }
 

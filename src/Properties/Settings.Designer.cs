@@ -81,5 +81,14 @@ namespace CysaTro.Properties {
                 this["logcheck"] = value;
             }
         }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("1234")]
+        public string sifre {
+            get {
+                return ((string)(this["sifre"]));
+            }
+        }
     }
 }

@@ -44,12 +44,14 @@ namespace CysaTro.Tests
         static KeyValuePair<string, int> Kayit(string tur, int pence) => new KeyValuePair<string, int>(tur, pence);
 
         [Fact]
-        public void A_refund_on_the_one_terminal_takes_the_amount_typed_into_liste_and_an_empty_one_sends_nothing()
+        public void A_refund_on_the_one_terminal_takes_the_amount_typed_into_liste_and_an_empty_or_unreadable_one_sends_nothing()
         {
             Kapi.Kesfet("T1");
             Kapi.T("T1").Transactions.Clear();
             Sifre(P, "button4");
             Tutar("");
+            Sifre(P, "button4");
+            Tutar("2.50");
             Sifre(P, "button4");
             Tutar("250");
             Pencere.Bekle(() => Kapi.T("T1").Transactions.Count > 0);
@@ -57,10 +59,13 @@ namespace CysaTro.Tests
         }
 
         [Fact]
-        public void A_refund_among_several_terminals_goes_to_the_one_chosen_in_listBox1()
+        public void A_refund_among_several_terminals_goes_to_the_one_chosen_in_listBox1_and_an_unreadable_amount_sends_nothing()
         {
             Kapi.Kesfet("T1", "T2");
             Kapi.T("T2").Transactions.Clear();
+            Sifre(P, "button4");
+            Sec(1);
+            Tutar("3 pounds");
             Sifre(P, "button4");
             Sec(1);
             Tutar("300");

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
@@ -74,11 +77,30 @@ namespace CysaTro.Tests
         }
 
         [Fact]
+        public void Each_POS_connection_gets_its_own_answer_and_one_closed_before_its_end_marker_is_let_go()
+        {
+            const string Nakit = "[{\"payment_type\":\"1\",\"payment_amount\":5.00}]";
+            Kapi.Kesfet("T1");
+            using (var ilk = new TcpClient("127.0.0.1", 11000))
+            using (var erken = new TcpClient("127.0.0.1", 11000))
+            {
+                Assert.Equal("999", Pencere.Pos(Nakit));
+                erken.Client.Shutdown(SocketShutdown.Send);
+                erken.ReceiveTimeout = 10000;
+                Assert.Equal(0, erken.GetStream().Read(new byte[1], 0, 1));
+                var bytes = Encoding.ASCII.GetBytes("?" + Nakit + "|");
+                ilk.GetStream().Write(bytes, 0, bytes.Length);
+                Assert.Equal("999", new StreamReader(ilk.GetStream(), Encoding.ASCII).ReadToEnd());
+            }
+        }
+
+        [Fact]
         public void No_available_terminal_or_a_PAC_error_is_told_to_the_POS()
         {
             Kapi.Kesfet("T1", "T2");
             Kapi.T("T1").Status = Kapi.T("T2").Status = "BUSY";
             Assert.StartsWith("666*Unavailable terminal or no data available. Please check that the PDQ is idle", Pencere.Pos(Kart));
+            Assert.StartsWith("666*Unavailable terminal", Pencere.Pos("[{\"payment_type\":\"1\",\"payment_amount\":5.00}," + Kart.Substring(1)));
 
             Kapi.T("T1").Status = Kapi.T("T2").Status = "AVAILABLE";
             var pos = Task.Run(() => Pencere.Pos(Kart));
