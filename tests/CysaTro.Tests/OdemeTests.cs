@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
@@ -13,6 +11,7 @@ namespace CysaTro.Tests
     public class OdemeTests
     {
         const string Kart = "[{\"payment_type\":\"2\",\"payment_amount\":12.34}]";
+        const string Nakit = "[{\"payment_type\":\"1\",\"payment_amount\":5.00}]";
         static Pencere P => Kapi.Pencere;
 
         static string Cevap(Task<string> pos)
@@ -71,7 +70,7 @@ namespace CysaTro.Tests
         {
             Kapi.Kesfet("T1");
             var satislar = Yeni("T1");
-            Assert.Equal("999", Pencere.Pos("[{\"payment_type\":\"1\",\"payment_amount\":5.00}]"));
+            Assert.Equal("999", Pencere.Pos(Nakit));
             Assert.Equal("999", Pencere.Pos("[{\"payment_type\":\"2\",\"payment_amount\":1.00}]"));
             Assert.Equal(new[] { new KeyValuePair<string, int>("SALE", 100) }, satislar);
         }
@@ -79,7 +78,6 @@ namespace CysaTro.Tests
         [Fact]
         public void Each_POS_connection_gets_its_own_answer_and_one_closed_before_its_end_marker_is_let_go()
         {
-            const string Nakit = "[{\"payment_type\":\"1\",\"payment_amount\":5.00}]";
             Kapi.Kesfet("T1");
             using (var ilk = new TcpClient("127.0.0.1", 11000))
             using (var erken = new TcpClient("127.0.0.1", 11000))
@@ -88,9 +86,7 @@ namespace CysaTro.Tests
                 erken.Client.Shutdown(SocketShutdown.Send);
                 erken.ReceiveTimeout = 10000;
                 Assert.Equal(0, erken.GetStream().Read(new byte[1], 0, 1));
-                var bytes = Encoding.ASCII.GetBytes("?" + Nakit + "|");
-                ilk.GetStream().Write(bytes, 0, bytes.Length);
-                Assert.Equal("999", new StreamReader(ilk.GetStream(), Encoding.ASCII).ReadToEnd());
+                Assert.Equal("999", Pencere.Pos(ilk, Nakit));
             }
         }
 

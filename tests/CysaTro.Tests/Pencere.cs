@@ -123,9 +123,12 @@ namespace CysaTro.Tests
         }
 
         // SambaPOS: sends its payments to 127.0.0.1:11000 and reads the gateway's answer
-        public static string Pos(string odemeler)
+        public static string Pos(string odemeler) => Pos(new TcpClient("127.0.0.1", 11000), odemeler);
+
+        // the same on a connection that is already open
+        public static string Pos(TcpClient baglanti, string odemeler)
         {
-            using (var client = new TcpClient("127.0.0.1", 11000))
+            using (var client = baglanti)
             {
                 client.ReceiveTimeout = 60000;
                 var stream = client.GetStream();
