@@ -35,7 +35,7 @@ namespace CysaTro
         
         public static StringContent AsJson(object o) => new StringContent(JsonConvert.SerializeObject(o), System.Text.Encoding.UTF8, "application/json");
         public string Response { get; set; }
-        WebSocket ws1;
+        WebSocket ws;
         protected void terminalbul()
         {            
             dynamic message1 = new JObject();
@@ -43,7 +43,7 @@ namespace CysaTro
             message1.id = 667;
             message1.method = "connectedTerminals";                           
             string messageout1 = message1.ToString();
-            ws1.Send(messageout1);    
+            ws.Send(messageout1);    
         }
 
 
@@ -54,7 +54,7 @@ namespace CysaTro
             message1.id = 666;
             message1.method = "connectedTerminals";                           
             string messageout1 = message1.ToString();
-            ws1.Send(messageout1);
+            ws.Send(messageout1);
             
         }
         int mesajidsi = 0;
@@ -87,7 +87,7 @@ namespace CysaTro
                 message1["params"] = data1;
 
                 string messageout1 = message1.ToString();
-                ws1.Send(messageout1);
+                ws.Send(messageout1);
                 c_payment_amount = "0";
                 iade = 0;
             }

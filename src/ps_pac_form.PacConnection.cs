@@ -22,8 +22,8 @@ namespace CysaTro
         {
             try
             {
-                ws1 = new WebSocket("wss://" + adres + "/pac?" + "token=" + pstoken + "&api-version=v0");
-                ws1.OnMessage += (senders, es) =>
+                ws = new WebSocket("wss://" + adres + "/pac?" + "token=" + pstoken + "&api-version=v0");
+                ws.OnMessage += (senders, es) =>
                 {
                     Console.WriteLine(es.Data.ToString());
                     if (logenabled == "1")
@@ -387,12 +387,12 @@ namespace CysaTro
                     }
                   
                 };
-                ws1.Log.Level = LogLevel.Debug;
-                ws1.OnOpen += (senders, es) =>
+                ws.Log.Level = LogLevel.Debug;
+                ws.OnOpen += (senders, es) =>
                 {
                     wsalive = 1;
-                    ws1.Log.Debug("This is a debug message.");
-                    string logdeta = ws1.Log.ToString();
+                    ws.Log.Debug("This is a debug message.");
+                    string logdeta = ws.Log.ToString();
 
                     Telemetry.TrackEvent("PS PAC Connection", null, null);
                     Telemetry.Flush();
@@ -401,7 +401,7 @@ namespace CysaTro
 
                 };
 
-                ws1.OnError += (senders, es) =>
+                ws.OnError += (senders, es) =>
                 {
                     wsalive = 0;
                     Telemetry.TrackEvent("PS PAC Connection Error", null, null);
@@ -438,7 +438,7 @@ namespace CysaTro
                     butonlaraktif();
                 };
 
-                ws1.OnClose += (senders, es) =>
+                ws.OnClose += (senders, es) =>
                 {
                     wsalive = 0;
                     Telemetry.TrackEvent("PS PAC Connection Closed", null, null);
@@ -448,7 +448,7 @@ namespace CysaTro
 
                     butonlaraktif();
                 };
-                ws1.Connect();
+                ws.Connect();
                 terminalbul();
             }
             catch

@@ -53,7 +53,7 @@ namespace CysaTro
 
                             string refund_post2 = Convert.ToString(d_refund);
 
-                            ws1.Send(refund_post2);
+                            ws.Send(refund_post2);
 
 
 

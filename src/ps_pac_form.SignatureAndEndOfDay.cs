@@ -33,7 +33,7 @@ namespace CysaTro
             jsonObj_accepted.result = acceptedresult;
 
             string cardacceptedjson = (jsonObj_accepted.ToString());
-            ws1.Send(cardacceptedjson);
+            ws.Send(cardacceptedjson);
             iade = 0;
         }
 
@@ -57,7 +57,7 @@ namespace CysaTro
             jsonObj_accepted.result = acceptedresult;
 
             string cardacceptedjson = (jsonObj_accepted.ToString());
-            ws1.Send(cardacceptedjson);
+            ws.Send(cardacceptedjson);
 
         }
 
@@ -80,7 +80,7 @@ namespace CysaTro
             jsonObj_accepted.result = acceptedresult;
 
             string cardacceptedjson = (jsonObj_accepted.ToString());
-            ws1.Send(cardacceptedjson);
+            ws.Send(cardacceptedjson);
 
         }
 
@@ -144,7 +144,7 @@ namespace CysaTro
 
                     string cardreportendofdayjson = (jsonObj_reportendofday.ToString());
 
-                    ws1.Send(cardreportendofdayjson);
+                    ws.Send(cardreportendofdayjson);
 
 
 

@@ -34,7 +34,7 @@ namespace CysaTro
 
                     req.@params = refund;
                     string requestData = req.ToString();
-                    ws1.Send(requestData);
+                    ws.Send(requestData);
 
                 }
             }
@@ -65,7 +65,7 @@ namespace CysaTro
 
                             req.@params = refund;
                             string requestData = req.ToString();
-                            ws1.Send(requestData);
+                            ws.Send(requestData);
                         }
                     }
                     else
