@@ -38,23 +38,23 @@ namespace CysaTro
         WebSocket ws;
         protected void terminalbul()
         {            
-            dynamic message1 = new JObject();
-            message1.jsonrpc = "2.0";
-            message1.id = 667;
-            message1.method = "connectedTerminals";                           
-            string messageout1 = message1.ToString();
-            ws.Send(messageout1);    
+            dynamic message = new JObject();
+            message.jsonrpc = "2.0";
+            message.id = 667;
+            message.method = "connectedTerminals";                           
+            string messageout = message.ToString();
+            ws.Send(messageout);    
         }
 
 
         protected void terminalbulislemyap()
         {
-            dynamic message1 = new JObject();
-            message1.jsonrpc = "2.0";
-            message1.id = 666;
-            message1.method = "connectedTerminals";                           
-            string messageout1 = message1.ToString();
-            ws.Send(messageout1);
+            dynamic message = new JObject();
+            message.jsonrpc = "2.0";
+            message.id = 666;
+            message.method = "connectedTerminals";                           
+            string messageout = message.ToString();
+            ws.Send(messageout);
             
         }
         int mesajidsi = 0;
@@ -75,19 +75,19 @@ namespace CysaTro
             if (rakam > 0)
             {
                 Button b = (Button)sender;
-                dynamic message1 = new JObject();
-                message1.jsonrpc = "2.0";
-                message1.id = 100;
-                message1.method = "sale"; //Payment Transaction
+                dynamic message = new JObject();
+                message.jsonrpc = "2.0";
+                message.id = 100;
+                message.method = "sale"; //Payment Transaction
 
-                dynamic data1 = new JObject();
-                data1.currency = "GBP";  //Currency Text
-                data1.tpi = b.Text.ToString();   //Terminal Name
-                data1.amount = rakam; // Amount Int ( in pence )   
-                message1["params"] = data1;
+                dynamic sale_params = new JObject();
+                sale_params.currency = "GBP";  //Currency Text
+                sale_params.tpi = b.Text.ToString();   //Terminal Name
+                sale_params.amount = rakam; // Amount Int ( in pence )   
+                message["params"] = sale_params;
 
-                string messageout1 = message1.ToString();
-                ws.Send(messageout1);
+                string messageout = message.ToString();
+                ws.Send(messageout);
                 c_payment_amount = "0";
                 iade = 0;
             }

@@ -129,8 +129,8 @@ namespace CysaTro
                                     {
                                         if (Convert.ToInt16(idsi) == 667)
                                         {
-                                            int x = 5;
-                                            int buttonwidth = 5;
+                                            int buttontop = 5;
+                                            int buttonleft = 5;
                                             int availablecount = 0;
                                             termlist.Clear();
                                             this.Invoke((MethodInvoker)(() => this.Controls.OfType<Button>().Where(b => b.Tag != null).ToList().ForEach(b => b.Dispose())));
@@ -153,8 +153,8 @@ namespace CysaTro
                                                 tpi = result.tpi;
                                                 string status = result.status;
                                                 Button button = new Button();
-                                                button.Left = i * genislik + buttonwidth;
-                                                button.Top = x;
+                                                button.Left = i * genislik + buttonleft;
+                                                button.Top = buttontop;
                                                 button.Height = 50;
                                                 button.Width = genislik;
                                                 button.Font = font;

@@ -51,9 +51,9 @@ namespace CysaTro
                             d_refund_params.amount = refund_amount;
                             d_refund.@params = d_refund_params;
 
-                            string refund_post2 = Convert.ToString(d_refund);
+                            string refund_post = Convert.ToString(d_refund);
 
-                            ws.Send(refund_post2);
+                            ws.Send(refund_post);
 
 
 
@@ -155,14 +155,14 @@ namespace CysaTro
                             if (tag == "?")
                             {
 
-                                var listt = JsonConvert.DeserializeObject<List<Tpayment>>(data);
+                                var odemeler = JsonConvert.DeserializeObject<List<Tpayment>>(data);
 
 
-                                for (int j = 0; j < listt.Count; j++)
+                                for (int j = 0; j < odemeler.Count; j++)
                                 {
 
-                                    c_payment_type = listt[j].payment_type;
-                                    decimal tempdec = listt[j].payment_amount*100;
+                                    c_payment_type = odemeler[j].payment_type;
+                                    decimal tempdec = odemeler[j].payment_amount*100;
                                     int kuruslu = Convert.ToInt32(tempdec);
 
                                     c_payment_amount = Convert.ToString(kuruslu);
@@ -200,13 +200,13 @@ namespace CysaTro
                                         return;
 
                                     }
-                                    else if (i == sp.Length - 1 && j == listt.Count - 1)
+                                    else if (i == sp.Length - 1 && j == odemeler.Count - 1)
                                     {
                                         butonlaraktif();
-                                        string hata_post = "999";
-                                        byte[] hata = Encoding.ASCII.GetBytes(hata_post);
+                                        string cevap_post = "999";
+                                        byte[] cevap = Encoding.ASCII.GetBytes(cevap_post);
 
-                                        istemci.Send(hata);
+                                        istemci.Send(cevap);
                                         istemci.Shutdown(SocketShutdown.Both);
                                         istemci.Close();
                                     }
@@ -245,9 +245,9 @@ namespace CysaTro
 
         public void logging(string log)
         {
-            StreamWriter swriter2 = new StreamWriter("log.txt", true);
-            swriter2.WriteLine(DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + " " + log);
-            swriter2.Close();
+            StreamWriter swriter = new StreamWriter("log.txt", true);
+            swriter.WriteLine(DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + " " + log);
+            swriter.Close();
         }
 
         private void button5_Click(object sender, EventArgs e)

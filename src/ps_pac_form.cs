@@ -25,14 +25,14 @@ namespace CysaTro
                     this.Height = 285;
 
                     dynamic req = new JObject();
-                    dynamic refund = new JObject();
+                    dynamic reportendofday_params = new JObject();
                     req.jsonrpc = "2.0";
                     req.id = 101;
                     req.method = "reportEndOfDay";
-                    refund.tpi = lb.SelectedItem.ToString();
+                    reportendofday_params.tpi = lb.SelectedItem.ToString();
                     eodtpi = lb.SelectedItem.ToString();
 
-                    req.@params = refund;
+                    req.@params = reportendofday_params;
                     string requestData = req.ToString();
                     ws.Send(requestData);
 
