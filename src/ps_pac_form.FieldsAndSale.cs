@@ -82,7 +82,7 @@ namespace CysaTro
 
                 dynamic sale_params = new JObject();
                 sale_params.currency = "GBP";  //Currency Text
-                sale_params.tpi = b.Text.ToString();   //Terminal Name
+                sale_params.tpi = b.Text;   //Terminal Name
                 sale_params.amount = rakam; // Amount Int ( in pence )   
                 message["params"] = sale_params;
 

@@ -42,7 +42,7 @@ namespace CysaTro
 
             Telemetry.TrackEvent("PS PAC Application started");
 
-            this.Text = this.Text + " v." + "1.0.13"; ;
+            this.Text = this.Text + " v.1.0.13";
             this.Width = 747;
             this.Height = 285;
 
@@ -51,7 +51,7 @@ namespace CysaTro
             termlist.Clear();
 
 
-            logenabled = Properties.Settings.Default.logcheck.ToString();
+            logenabled = Properties.Settings.Default.logcheck;
 
             try
             {

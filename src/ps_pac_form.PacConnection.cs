@@ -25,11 +25,11 @@ namespace CysaTro
                 ws = new WebSocket("wss://" + adres + "/pac?" + "token=" + pstoken + "&api-version=v0");
                 ws.OnMessage += (senders, es) =>
                 {
-                    Console.WriteLine(es.Data.ToString());
+                    Console.WriteLine(es.Data);
                     if (logenabled == "1")
-                        logging(es.Data.ToString());
+                        logging(es.Data);
 
-                    var veri = es.Data.ToString();
+                    var veri = es.Data;
                     dynamic data = JsonConvert.DeserializeObject(veri);
 
                     if (data.method != null)
@@ -113,12 +113,12 @@ namespace CysaTro
                             {
                                 if (Convert.ToInt16(idsi) == 101)
                                 {
-                                    eodfolder = Properties.Settings.Default.eodfolder.ToString();
+                                    eodfolder = Properties.Settings.Default.eodfolder;
 
                                     string saveFileName;
                                     saveFileName = eodfolder + "\\EOD_" + eodtpi + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt";
                                     StreamWriter writer = new StreamWriter(saveFileName, true);
-                                    writer.Write(es.Data.ToString());
+                                    writer.Write(es.Data);
                                     writer.Close();
 
 
@@ -159,13 +159,12 @@ namespace CysaTro
                                                 button.Width = genislik;
                                                 button.Font = font;
                                                 button.Text = tpi;
-                                                button.Name = "but" + Convert.ToString(i);
-                                                button.Tag = "but" + Convert.ToString(i);
+                                                button.Name = "but" + i;
+                                                button.Tag = "but" + i;
                                                 termlist.Add(tpi);
-                                                EventArgs e = null;
                                                 button.Click += (o, sd) =>
                                                     {
-                                                        islemyap(button, e, Convert.ToInt32(c_payment_amount));
+                                                        islemyap(button, null, Convert.ToInt32(c_payment_amount));
                                                     };
 
                                                 if (status == "AVAILABLE")
@@ -392,7 +391,6 @@ namespace CysaTro
                 {
                     wsalive = 1;
                     ws.Log.Debug("This is a debug message.");
-                    string logdeta = ws.Log.ToString();
 
                     Telemetry.TrackEvent("PS PAC Connection", null, null);
                     Telemetry.Flush();

@@ -93,7 +93,7 @@ namespace CysaTro
             {
 
                 IPAddress ipAddress = IPAddress.Parse("127.0.0.1");
-                IPEndPoint localEndPoint = new System.Net.IPEndPoint(ipAddress, 11000);
+                IPEndPoint localEndPoint = new IPEndPoint(ipAddress, 11000);
 
                 Socket listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
@@ -162,8 +162,7 @@ namespace CysaTro
                                 {
 
                                     c_payment_type = odemeler[j].payment_type;
-                                    decimal tempdec = odemeler[j].payment_amount*100;
-                                    int kuruslu = Convert.ToInt32(tempdec);
+                                    int kuruslu = Convert.ToInt32(odemeler[j].payment_amount*100);
 
                                     c_payment_amount = Convert.ToString(kuruslu);
 

@@ -32,7 +32,7 @@ namespace CysaTro
             acceptedresult.accepted = true;
             jsonObj_accepted.result = acceptedresult;
 
-            string cardacceptedjson = (jsonObj_accepted.ToString());
+            string cardacceptedjson = jsonObj_accepted.ToString();
             ws.Send(cardacceptedjson);
             iade = 0;
         }
@@ -56,7 +56,7 @@ namespace CysaTro
 
             jsonObj_accepted.result = acceptedresult;
 
-            string cardacceptedjson = (jsonObj_accepted.ToString());
+            string cardacceptedjson = jsonObj_accepted.ToString();
             ws.Send(cardacceptedjson);
 
         }
@@ -79,7 +79,7 @@ namespace CysaTro
 
             jsonObj_accepted.result = acceptedresult;
 
-            string cardacceptedjson = (jsonObj_accepted.ToString());
+            string cardacceptedjson = jsonObj_accepted.ToString();
             ws.Send(cardacceptedjson);
 
         }
@@ -120,7 +120,7 @@ namespace CysaTro
             if (termlist.Count == 0)
             {
 
-                System.Windows.Forms.MessageBox.Show("Unable to Connect Any Terminal");
+                MessageBox.Show("Unable to Connect Any Terminal");
 
             }
             else
@@ -142,7 +142,7 @@ namespace CysaTro
                     eodtpi =  termlist[0];
                     jsonObj_reportendofday["params"] = jsonObj_reportendofday_params;
 
-                    string cardreportendofdayjson = (jsonObj_reportendofday.ToString());
+                    string cardreportendofdayjson = jsonObj_reportendofday.ToString();
 
                     ws.Send(cardreportendofdayjson);
 

@@ -79,7 +79,7 @@ namespace CysaTro
 
         private void button4_Click(object sender, EventArgs e)
         {
-            CysaTro.sifre sifre = new CysaTro.sifre();
+            sifre sifre = new sifre();
             sifre.Response = "refund";
             DialogResult result = sifre.ShowDialog(this);
             if (result == DialogResult.OK)
