@@ -96,7 +96,7 @@ namespace CysaTro.Tests
             Kapi.Kesfet("T1", "T2");
             Kapi.T("T1").Status = Kapi.T("T2").Status = "BUSY";
             Assert.StartsWith("666*Unavailable terminal or no data available. Please check that the PDQ is idle", Pencere.Pos(Kart));
-            Assert.StartsWith("666*Unavailable terminal", Pencere.Pos("[{\"payment_type\":\"1\",\"payment_amount\":5.00}," + Kart.Substring(1)));
+            Assert.StartsWith("666*Unavailable terminal", Pencere.Pos(Nakit.TrimEnd(']') + "," + Kart.Substring(1)));
 
             Kapi.T("T1").Status = Kapi.T("T2").Status = "AVAILABLE";
             var pos = Task.Run(() => Pencere.Pos(Kart));
